@@ -1,0 +1,94 @@
+using System;
+using System.Linq;
+using System.Activities;
+using System.ComponentModel;//Designer Category
+using System.ComponentModel.Composition;
+using UBIK.Injection;
+using UBIK.WorkflowBase.Security;
+using UBIK.WorkflowBase;
+using UBIK.WorkflowBase.Activities.Interface;
+using UBIK.Kernel;
+using UBIK.Service.DTO.V223;
+using UBIK.Service.DTO.V211;
+
+using UBIK.Module.Push.Designers;
+
+namespace UBIK.Module.Push
+{
+    [UBIK.WorkflowBase.Attributes.Category("UBIK Push")]
+    [Designer(typeof(UBIKPushActivityDesigner))]
+    [Export(typeof(IUbikPlugin))]
+    [ExportMetadata("ID", "AFF5A9EC-F364-4471-8F2C-6465EB3DD11C")]
+    [ExportMetadata("Type", typeof(PushContent))]
+    [ExportMetadata("Name", "PushContent")]
+    [ExportMetadata("Description", "WF Activity: Push Content Object")]
+    [ExportMetadata("Version", 2)]
+    [ExportMetadata("Company", "Fentalin GmbH")]
+    public class PushContent : PushBase, IUbikPlugin
+    {
+        #region Activity parameters...
+        [RequiredArgument]
+        [OverloadGroup("ByObject")]
+        [Description("The UBIK Object to push")]
+        [Category("Content")]
+        public InArgument<BaseClass> UBIKObject { get; set; }
+
+        [RequiredArgument()]
+        [OverloadGroup("ByUID")]
+        [Description("The UID of the UBIK Object to push")]
+        [Category("Content")]
+        public InArgument<Guid?> UBIKObjectUID { get; set; }
+
+        [Category("Content")]
+        public InArgument<int> ChildrenDepth { get; set; }
+        [Category("Content")]
+        public InArgument<int> ParentDepth { get; set; }
+        #endregion
+
+        private BaseClass m_ubikObject = null;
+        private int m_childrenDepth, m_parentDepth;
+        private Guid? m_ubikObjectUID = Guid.Empty;
+
+        protected override void Execute(NativeActivityContext context)
+        {
+            m_ubikObject = this.UBIKObject.Get<BaseClass>(context);
+            m_ubikObjectUID = this.UBIKObjectUID.Get(context);
+            m_childrenDepth = ChildrenDepth.Get<int>(context);
+            m_parentDepth = ParentDepth.Get<int>(context);
+
+            base.Execute(context);
+        }
+
+        protected override void AllChildrenCompleted(NativeActivityContext context)
+        {
+            bool bResult = true;
+            base.AllChildrenCompleted(context);
+            var prop = context.Properties.Find(PushClientProperty.Name) as PushClientProperty;
+            if (prop != null && prop.PushClient != null)
+            {
+                var pushUpdate = new PushUpdateDefinition();
+                var push = new UpdateContentHierarchy();
+                push.ChildrenDepth = Convert.ToInt32(m_childrenDepth);
+                push.ParentDepth = Convert.ToInt32(m_parentDepth);
+                HierarchyStartingPoint start = null;
+                if (m_ubikObject != null)
+                {
+                    start = new HierarchyStartingPoint(m_ubikObject.UID);
+                }
+                else
+                {
+                    start = new HierarchyStartingPoint(m_ubikObjectUID);
+                }
+
+                push.StartingPoint = start;
+                push.PushID = Guid.NewGuid(); //unique ID for push command
+                pushUpdate.Data = push;
+                pushUpdate.criteria = this.Criteria.Get(context).ToArray();
+
+                prop.PushClient.AddPushData(prop.Token, pushUpdate);
+            }
+
+            this.Result.Set(context, bResult);
+        }
+    }
+}
