@@ -1,7 +1,4 @@
 using System.Activities;
-using UBIK.WorkflowBase.Security;
-using UBIK.WorkflowBase.Activities;
-using UBIK.WorkflowBase.Activities.Interface;
 using UBIK.WorkflowBase;
 using UBIK.Service.DTO.V223;
 using UBIK.Module.Push.Designers;

@@ -11,10 +11,6 @@ using UBIK.Injection;
 using UBIK.Kernel;
 
 using UBIK.WorkflowBase;
-using UBIK.WorkflowBase.PropertyEditors;
-using UBIK.WorkflowBase.Security;
-using UBIK.WorkflowBase.Security.Attributes;
-using UBIK.WorkflowBase.Security.Interface;
 
 using UBIK.Service.DTO.V223;
 using UBIK.Service.DTO.V211;

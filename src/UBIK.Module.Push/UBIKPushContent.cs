@@ -4,9 +4,7 @@ using System.Activities;
 using System.ComponentModel;//Designer Category
 using System.ComponentModel.Composition;
 using UBIK.Injection;
-using UBIK.WorkflowBase.Security;
 using UBIK.WorkflowBase;
-using UBIK.WorkflowBase.Activities.Interface;
 using UBIK.Kernel;
 using UBIK.Service.DTO.V223;
 using UBIK.Service.DTO.V211;

@@ -7,7 +7,6 @@ using UBIK.Injection;
 using UBIK.Kernel;
 using UBIK.Content.ACM;
 
-using UBIK.WorkflowBase.Security;
 
 using UBIK.Module.Push.Designers;
 

@@ -16,7 +16,6 @@ using UBIK.Injection;
 using UBIK.Module.Push.Designers;
 using UBIK.Module.Push.PService;
 using UBIK.WorkflowBase;
-using UBIK.WorkflowBase.Activities.Interface;
 
 namespace UBIK.Module.Push {
 	[Designer(typeof(UBIKPushScopeActivityDesigner))]

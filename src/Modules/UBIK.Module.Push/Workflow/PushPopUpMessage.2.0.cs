@@ -9,7 +9,6 @@ using UBIK.Module.Push.Designers;
 using UBIK.Service;
 using UBIK.Service.DTO.V223;
 using UBIK.Service.DTO.V243;
-using UBIK.WorkflowBase.Services;
 
 namespace UBIK.Module.Push {
 	[Designer(typeof(UBIKPushActivityDesigner))]
