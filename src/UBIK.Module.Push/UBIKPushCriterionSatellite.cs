@@ -41,7 +41,7 @@ namespace UBIK.Module.Push
         protected override UBIK.Service.DTO.V223.PushCriterion GetCriterion(NativeActivityContext context)
         {
             var device = this.Device.Get<SatelliteDevice>(context);
-            var deviceUID = this.DeviceUID.Get<Guid>(context);
+            var deviceUID = this.DeviceUID.Get(context) ?? Guid.Empty;
             if (device != null)
             {
                 return new UBIK.Service.DTO.V223.SatelliteCriterion(device.UID);

@@ -81,7 +81,7 @@ namespace System.Activities {
 	}
 
 	public class InArgument<T> : Argument {
-		public InArgument() { }
+		public InArgument() : this(default(T)) { }
 
 		public InArgument(T value) {
 			Value = value;
