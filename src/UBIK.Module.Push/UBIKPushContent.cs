@@ -43,16 +43,26 @@ namespace UBIK.Module.Push
         public InArgument<int> ParentDepth { get; set; }
         #endregion
 
-        private BaseClass m_ubikObject = null;
-        private int m_childrenDepth, m_parentDepth;
-        private Guid? m_ubikObjectUID = Guid.Empty;
+        // Per-run state: implementation variables keep it per activity instance, and across persistence.
+        private Variable<BaseClass> m_ubikObject = new Variable<BaseClass>();
+        private Variable<int> m_childrenDepth = new Variable<int>(), m_parentDepth = new Variable<int>();
+        private Variable<Guid?> m_ubikObjectUID = new Variable<Guid?>() { Default = Guid.Empty };
+
+        protected override void CacheMetadata(NativeActivityMetadata metadata)
+        {
+            base.CacheMetadata(metadata);
+            metadata.AddImplementationVariable(m_ubikObject);
+            metadata.AddImplementationVariable(m_childrenDepth);
+            metadata.AddImplementationVariable(m_parentDepth);
+            metadata.AddImplementationVariable(m_ubikObjectUID);
+        }
 
         protected override void Execute(NativeActivityContext context)
         {
-            m_ubikObject = this.UBIKObject.Get<BaseClass>(context);
-            m_ubikObjectUID = this.UBIKObjectUID.Get(context);
-            m_childrenDepth = ChildrenDepth.Get<int>(context);
-            m_parentDepth = ParentDepth.Get<int>(context);
+            m_ubikObject.Set(context, this.UBIKObject.Get<BaseClass>(context));
+            m_ubikObjectUID.Set(context, this.UBIKObjectUID.Get(context));
+            m_childrenDepth.Set(context, ChildrenDepth.Get<int>(context));
+            m_parentDepth.Set(context, ParentDepth.Get<int>(context));
 
             base.Execute(context);
         }
@@ -66,16 +76,16 @@ namespace UBIK.Module.Push
             {
                 var pushUpdate = new PushUpdateDefinition();
                 var push = new UpdateContentHierarchy();
-                push.ChildrenDepth = Convert.ToInt32(m_childrenDepth);
-                push.ParentDepth = Convert.ToInt32(m_parentDepth);
+                push.ChildrenDepth = Convert.ToInt32(m_childrenDepth.Get(context));
+                push.ParentDepth = Convert.ToInt32(m_parentDepth.Get(context));
                 HierarchyStartingPoint start = null;
-                if (m_ubikObject != null)
+                if (m_ubikObject.Get(context) != null)
                 {
-                    start = new HierarchyStartingPoint(m_ubikObject.UID);
+                    start = new HierarchyStartingPoint(m_ubikObject.Get(context).UID);
                 }
                 else
                 {
-                    start = new HierarchyStartingPoint(m_ubikObjectUID);
+                    start = new HierarchyStartingPoint(m_ubikObjectUID.Get(context));
                 }
 
                 push.StartingPoint = start;

@@ -10,17 +10,15 @@ namespace UBIK.Module.Push
     [Designer(typeof(UBIKPushActivityDesigner))]
     public abstract class PushCriterionBase : NativeActivity<bool>, IUBIKActivity
     {
-        private PushCriterion m_criterion = null;
-
         protected override void Execute(NativeActivityContext context)
         {
-            m_criterion = GetCriterion(context);
-            if (m_criterion != null)
+            PushCriterion criterion = GetCriterion(context);
+            if (criterion != null)
             {
                 var prop = context.Properties.Find(PushActivityProperty.Name) as PushActivityProperty;
                 if (prop != null)
                 {
-                    prop.Criteria.Add(m_criterion);
+                    prop.Criteria.Add(criterion);
                 }
             }
         }

@@ -21,8 +21,9 @@ namespace UBIK.Module.Push {
 	[ExportMetadata("Version", 1)]
 	[ExportMetadata("Company", "Fentalin GmbH")]
 	public class PushPopUpMessage : PushBase, IUbikPlugin {
-		private Guid? m_ubikObjectUID = Guid.Empty;
-		private BaseClass m_ubikObject;
+		// Per-run state: implementation variables keep it per activity instance, and across persistence.
+		private Variable<Guid?> m_ubikObjectUID = new Variable<Guid?>() { Default = Guid.Empty };
+		private Variable<BaseClass> m_ubikObject = new Variable<BaseClass>();
 
 		#region Properties
 		[RequiredArgument]
@@ -51,10 +52,16 @@ namespace UBIK.Module.Push {
 		public PopUpTextStyleTypes Style { get; set; }
 		#endregion
 
+		protected override void CacheMetadata(NativeActivityMetadata metadata) {
+			base.CacheMetadata(metadata);
+			metadata.AddImplementationVariable(m_ubikObjectUID);
+			metadata.AddImplementationVariable(m_ubikObject);
+		}
+
 		protected override void Execute(NativeActivityContext context) {
-			m_ubikObject = UBIKObject.Get(context);
+			m_ubikObject.Set(context, UBIKObject.Get(context));
 			if(UBIKObjectUID != null) {
-				m_ubikObjectUID = UBIKObjectUID.Get(context);
+				m_ubikObjectUID.Set(context, UBIKObjectUID.Get(context));
 			}
 			base.Execute(context);
 		}
@@ -73,11 +80,11 @@ namespace UBIK.Module.Push {
 				};
 
 
-				if(m_ubikObject != null) {
-					text.DetailInformation = m_ubikObject.UID;
-				} else if(m_ubikObjectUID.HasValue) {
-					if(!m_ubikObjectUID.Value.Equals(Guid.Empty)) {
-						text.DetailInformation = m_ubikObjectUID;
+				if(m_ubikObject.Get(context) != null) {
+					text.DetailInformation = m_ubikObject.Get(context).UID;
+				} else if(m_ubikObjectUID.Get(context).HasValue) {
+					if(!m_ubikObjectUID.Get(context).Value.Equals(Guid.Empty)) {
+						text.DetailInformation = m_ubikObjectUID.Get(context);
 					}
 				}
 
