@@ -51,7 +51,7 @@ namespace UBIK.Module.Push.Tests {
 
 			SystemClassification popup = Assert.IsAssignableFrom<SystemClassification>(Assert.Single(environment.MetaClasses));
 			Assert.Equal("SYSCLS_POPUP_OBJECT", popup.CodedName);
-			Assert.Equal(new[] { PushMetaProperties.PROPERTY_UID_IS_ACTIVE, PushMetaProperties.PROPERTY_UID_IS_DISSMISSED }, popup.MetaPropertyUIDs);
+			Assert.Equal(new[] { PushMetaProperties.PROPERTY_UID_IS_ACTIVE, PushMetaProperties.PROPERTY_UID_IS_DISMISSED }, popup.MetaPropertyUIDs);
 			Assert.Equal(new[] { "ISACTIVE", "ISDISMISSED" }, environment.MetaProperties.Select(property => property.Name));
 			Assert.All(environment.MetaProperties, property => {
 				Assert.Equal(PropertyTypes.LOGIC, property.PropertyType);

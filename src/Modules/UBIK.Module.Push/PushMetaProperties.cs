@@ -5,7 +5,7 @@ using UBIK.Kernel;
 namespace UBIK.Push {
 	public class PushMetaProperties {
 		public static Guid PROPERTY_UID_IS_ACTIVE = new Guid("e13e778b-4c04-4145-a6c2-e9ff06179de7");
-		public static Guid PROPERTY_UID_IS_DISSMISSED = new Guid("14df69ef-26a3-4f69-b06e-798e180c9410");
+		public static Guid PROPERTY_UID_IS_DISMISSED = new Guid("14df69ef-26a3-4f69-b06e-798e180c9410");
 
 		public const String NS_UBIK_PUSH = "UBIK.Push";
 
@@ -24,16 +24,16 @@ namespace UBIK.Push {
 			metaProps.Add(isActiveMP);
 
 			// ISDISMISSED
-			SystemDesignMetaProperty isDishMP = SystemDesignMetaProperty.CreateSystemDesignMetaProperty(
+			SystemDesignMetaProperty isDismissedMP = SystemDesignMetaProperty.CreateSystemDesignMetaProperty(
 				environment,
 				PropertyTypes.LOGIC,
 				NameUtility.ISDISMISSED_PROPERTY_NAME,
 				NS_UBIK_PUSH,
-				PROPERTY_UID_IS_DISSMISSED,
+				PROPERTY_UID_IS_DISMISSED,
 				false,
 				(UInt32)SystemBitProperty.IsWriteProtected);
 
-			metaProps.Add(isDishMP);
+			metaProps.Add(isDismissedMP);
 			return metaProps;
 		}
 	}

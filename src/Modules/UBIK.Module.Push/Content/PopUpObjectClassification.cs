@@ -12,7 +12,7 @@ namespace UBIK.Push {
 
 			DefineMetaProperties(new List<System.Guid>() {
 				PushMetaProperties.PROPERTY_UID_IS_ACTIVE,
-				PushMetaProperties.PROPERTY_UID_IS_DISSMISSED });
+				PushMetaProperties.PROPERTY_UID_IS_DISMISSED });
 		}
 	}
 }

@@ -32,12 +32,12 @@ namespace UBIK.Module.Push {
 		public InArgument<String> ContextName { get; set; }
 
 		protected override PushCriterion GetCriterion(NativeActivityContext context) {
-			Context context_ = Context.Get(context);
-			String context_name_ = ContextName.Get(context);
-			if(context_ != null) {
-				return new ContextCriterion(context_.Name);
-			} else if(!String.IsNullOrEmpty(context_name_)) {
-				return new ContextCriterion(context_name_);
+			Context contextObject = Context.Get(context);
+			String contextName = ContextName.Get(context);
+			if(contextObject != null) {
+				return new ContextCriterion(contextObject.Name);
+			} else if(!String.IsNullOrEmpty(contextName)) {
+				return new ContextCriterion(contextName);
 			} else {
 				return null;
 			}

@@ -33,11 +33,11 @@ namespace UBIK.Module.Push {
 
 		protected override PushCriterion GetCriterion(NativeActivityContext context) {
 			Login login = Login.Get(context);
-			Guid login_uid = LoginUID.Get(context);
+			Guid loginUID = LoginUID.Get(context);
 			if(login != null) {
 				return new LoginCriterion(login.UID);
-			} else if(login_uid != Guid.Empty) {
-				return new LoginCriterion(login_uid);
+			} else if(loginUID != Guid.Empty) {
+				return new LoginCriterion(loginUID);
 			} else {
 				return null;
 			}
