@@ -61,8 +61,6 @@ namespace UBIK.Module.Push
         #region Activity execution code...
         protected override void Execute(NativeActivityContext context)
         {
-            bool bResult = true;
-
             m_prop = new PushActivityProperty();
             context.Properties.Add(PushActivityProperty.Name, new PushActivityProperty());
 
@@ -75,7 +73,7 @@ namespace UBIK.Module.Push
                 AllChildrenCompleted(context);
             }
 
-            this.Result.Set(context, bResult);
+            this.Result.Set(context, true);
         }
 
         protected override void CacheMetadata(NativeActivityMetadata metadata)

@@ -69,15 +69,14 @@ namespace UBIK.Module.Push
 
         protected override void AllChildrenCompleted(NativeActivityContext context)
         {
-            bool bResult = true;
             base.AllChildrenCompleted(context);
             var prop = context.Properties.Find(PushClientProperty.Name) as PushClientProperty;
             if (prop != null && prop.PushClient != null)
             {
                 var pushUpdate = new PushUpdateDefinition();
                 var push = new UpdateContentHierarchy();
-                push.ChildrenDepth = Convert.ToInt32(m_childrenDepth.Get(context));
-                push.ParentDepth = Convert.ToInt32(m_parentDepth.Get(context));
+                push.ChildrenDepth = m_childrenDepth.Get(context);
+                push.ParentDepth = m_parentDepth.Get(context);
                 HierarchyStartingPoint start = null;
                 if (m_ubikObject.Get(context) != null)
                 {
@@ -96,7 +95,7 @@ namespace UBIK.Module.Push
                 prop.PushClient.AddPushData(prop.Token, pushUpdate);
             }
 
-            this.Result.Set(context, bResult);
+            this.Result.Set(context, true);
         }
     }
 }

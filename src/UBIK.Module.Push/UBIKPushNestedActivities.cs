@@ -14,7 +14,7 @@ namespace UBIK.Module.Push
         /// <summary>
         /// A predefined List<Type> for all available Activities from this module
         /// </summary>
-        public static System.Collections.Generic.List<Type> ActivityList()
+        public static List<Type> ActivityList()
         {
             List<Type> list = new List<Type>();
             Assembly asm = Assembly.GetExecutingAssembly();

@@ -56,7 +56,6 @@ namespace UBIK.Module.Push {
 		#endregion
 
 		protected override void Execute(NativeActivityContext context) {
-			Boolean pushSuccess = true;
 			String pushURL = this.PushURL.Get(context);
 
 			if(String.IsNullOrEmpty(pushURL)) {
@@ -76,22 +75,21 @@ namespace UBIK.Module.Push {
 			}
 
 			UBIKPushClient client = new UBIKPushClient("WSHttpBinding_IUBIKPush", pushURL);
-			context.Properties.Add("PushClientProperty", new PushClientProperty(client, token));
+			context.Properties.Add(PushClientProperty.Name, new PushClientProperty(client, token));
 
 			if(Activities.Count > 0) {
 				context.ScheduleActivity(Activities[0], OnChildCompleted);
 			}
 
 			this.PushClient.Set(context, client);
-			Result.Set(context, pushSuccess);
+			Result.Set(context, true);
 		}
 
 		private string CreateDebugToken() {
 			var crypto = new RSACryptoServiceProvider();
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(crypto.ToXmlString(false));
-			String numbers = doc.ChildNodes[0].InnerText;
-			return numbers;
+			return doc.ChildNodes[0].InnerText;
 		}
 
 		protected override void CacheMetadata(NativeActivityMetadata metadata) {
@@ -119,7 +117,7 @@ namespace UBIK.Module.Push {
 
 	#region Property
 	public class PushActivityProperty : NestedExecutionProperty<Boolean> {
-		public new const String Name = "PushActivityProperty";
+		public const String Name = "PushActivityProperty";
 
 		#region Properties
 		private List<Service.DTO.V223.PushCriterion> m_criteria = new List<Service.DTO.V223.PushCriterion>();

@@ -67,9 +67,8 @@ namespace UBIK.Module.Push {
 		}
 
 		protected override void AllChildrenCompleted(NativeActivityContext context) {
-			Boolean success = true;
 			base.AllChildrenCompleted(context);
-			var pushProperty = (context.Properties.Find("PushClientProperty")) as PushClientProperty;
+			var pushProperty = context.Properties.Find(PushClientProperty.Name) as PushClientProperty;
 			if(pushProperty != null && pushProperty.PushClient != null) {
 				PushUpdateDefinition data = new PushUpdateDefinition();
 
@@ -93,7 +92,7 @@ namespace UBIK.Module.Push {
 				pushProperty.PushClient.AddPushData(pushProperty.Token, data);
 			}
 
-			Result.Set(context, success);
+			Result.Set(context, true);
 		}
 	}
 }
