@@ -24,8 +24,6 @@ namespace UBIK.Module.Push
     [Designer(typeof(UBIKPushActivityDesigner))]
     public abstract class PushBase : NativeActivity<bool>, IUBIKActivity
     {
-        private PushActivityProperty m_prop = null;
-
         #region Properties...
         [Browsable(false)]
         public Collection<Activity> Activities
@@ -61,7 +59,6 @@ namespace UBIK.Module.Push
         #region Activity execution code...
         protected override void Execute(NativeActivityContext context)
         {
-            m_prop = new PushActivityProperty();
             context.Properties.Add(PushActivityProperty.Name, new PushActivityProperty());
 
             if (Activities.Count > 0)
